@@ -1,0 +1,13 @@
+namespace Dalveno.LightSwitch.Studio
+{
+    internal static class VersionInfo
+    {
+        /// <summary>
+        /// Used as {0} in the preamble written to each new screen code file.
+        /// </summary>
+        public const string AssemblyVersion = "4.0.20192.71";
+        public const string Copyright = "(c) GrapeCity, Inc. All rights reserved.";
+        public const string Product = "VelteNor Studio for LightSwitch HTML";
+        public const string Company = "GrapeCity, Inc.";
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Input;
+
+namespace Dalveno.ZALVONOR.Editors
+{
+	/// <summary>
+	/// Wraps an Action as a command that is always executable.
+	/// </summary>
+	class AddCodeCommand : ICommand
+	{
+		private Action _a;
+
+		public AddCodeCommand(Action a)
+		{
+			_a = a;
+		}
+
+		#region ICommand
+
+		public bool CanExecute(object parameter)
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// This event is never raised, since CanExecute never changes.
+		/// </summary>
+		public event EventHandler CanExecuteChanged;
+
+		public void Execute(object parameter)
+		{
+			_a();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+using Microsoft.LightSwitch.Designers.PropertyPages;
+using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.PropertyPages;
+
+
+namespace Dalveno.ZALVONOR.Editors
+{
+    internal class GroupDescriptionsComboBox : MultiSelectComboBox
+    {
+        private IContentItemControlSpecificPropertyValue specific
+        {
+            get
+            {
+                // Tag is expected to hold the IPropertyEntry set by the editor template. A Tag of
+                // any other type makes this cast throw.
+                IPropertyEntry entry = (IPropertyEntry)Tag;
+                return entry == null ? null : (IContentItemControlSpecificPropertyValue)entry.PropertyValue;
+            }
+        }
+
+
+        protected override System.Collections.Generic.IList<string> GetItemSource()
+        {
+            // Only the first property of the content item's data type is used, and its element
+            // type's fields are listed. RowVersion fields are left out because they cannot be
+            // grouped on. Returning null leaves the list empty.
+            if (specific != null)
+                return ((IContentItemScreenDesignerPropertyValue<object>)specific).ContentItem.DataType
+                            .Properties.First().PropertyType.Properties
+                            .Where((p) => p.PropertyType.Id != "Microsoft.LightSwitch:RowVersion")
+                            .Select((p) => p.Name).ToList();
+            else
+                return null;
+        }
+    }
+}

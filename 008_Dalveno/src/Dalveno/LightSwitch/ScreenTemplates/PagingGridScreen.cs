@@ -1,0 +1,279 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Management;
+using Microsoft.LightSwitch;
+using Microsoft.LightSwitch.DesignTime;
+using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
+using Microsoft.LightSwitch.Model;
+using Microsoft.LightSwitch.Model.Storage;
+using Dalveno.LightSwitch.Resources;
+
+namespace Dalveno.LightSwitch.ScreenTemplates
+{
+    /// <summary>
+    /// This template can be used to create "Dalveno Grid Screen (Paging)" screens.
+    /// </summary>
+    [TemplateAttribute("Dalveno.LightSwitch:PagingGridScreen")]
+    [Export(typeof(IScreenTemplateFactory))]
+    [TargetPlatform("MobileWeb")]
+    internal class PagingGridScreenFactory : IScreenTemplateFactory
+    {
+        /// <summary>
+        /// MEF discovers this factory through the IScreenTemplateFactory export and calls it for
+        /// each new template instance.
+        /// </summary>
+        IScreenTemplate IScreenTemplateFactory.CreateScreenTemplate()
+        {
+            return new PagingGridScreen();
+        }
+    }
+
+    /// <summary>
+    /// Provides the implementation for "Dalveno Grid Screen (Paging)" screens.
+    /// </summary>
+    internal class PagingGridScreen : IScreenTemplate, IScreenTemplateMetadata
+    {
+        /// <summary>
+        /// Must match the TemplateAttribute string on the factory, since TemplateName returns this
+        /// value.
+        /// </summary>
+        internal const string TemplateId = "Dalveno.LightSwitch:PagingGridScreen";
+
+        /// <summary>
+        /// Called when the template should generate the screen.
+        /// </summary>
+        /// <param name="host">
+        /// Hosting environment that provides all of the information
+        /// that is necessary to generate the screen.
+        /// </param>
+        public void Generate(IScreenTemplateHost host)
+        {
+            // Set the screen type.
+            Common.SetScreenType(host, "Browse");
+
+            // Proceed only if there is a data source.
+            if (host.PrimaryDataSourceProperty != null)
+            {
+                // Add a list to contain the other content items.
+                // Get the default screen layout and add the list to it.
+                var screen = host.ScreenLayoutContentItem;
+                // The "List" name is temporary; it is renamed after the grid item's children are
+                // resolved below.
+                var list = host.AddContentItem(
+                    screen,
+                    "List",
+                    ContentItemKind.Details);
+                
+                // Add "Previous" button.
+                var pg = new ContentItem
+                {
+                    Attributes = { new DisplayName() { Value = "Previous" } },
+                    Kind = ContentItemKind.Command,
+                    Name = "PreviousPage"
+                };
+                // Bound to the "PreviousPage" screen method added below; the names must stay
+                // equal.
+                var pgGroup = Common.CreateTapHandler(host, "PreviousPage");
+                // HiddenIfDisabled = False keeps the button visible, greyed out, when there is no
+                // earlier page to go to.
+                var pgVisible = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
+                    "Microsoft.LightSwitch:Boolean",
+                    "False");
+                var pgIcon = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
+                    "Microsoft.LightSwitch:String",
+                    "msls-back");
+                pg.PropertySources.Add(pgGroup);
+                pg.PropertySources.Add(pgVisible);
+                pg.PropertySources.Add(pgIcon);
+                // Previous is added before Next, which sets their order on the command bar.
+                list.CommandItems.Add(pg);
+                // Add method implementation.
+                host.AddScreenMethod("PreviousPage");
+                // Add "Next" button.
+                var ng = new ContentItem
+                {
+                    Attributes = { new DisplayName() { Value = "Next" } },
+                    Kind = ContentItemKind.Command,
+                    Name = "NextPage"
+                };
+                // Bound to the "NextPage" screen method added below; the names must stay equal.
+                var ngGroup = Common.CreateTapHandler(host, "NextPage");
+                var ngVisible = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
+                    "Microsoft.LightSwitch:Boolean",
+                    "False");
+                var ngIcon = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
+                    "Microsoft.LightSwitch:String",
+                    "msls-move");
+                ng.PropertySources.Add(ngGroup);
+                ng.PropertySources.Add(ngVisible);
+                ng.PropertySources.Add(ngIcon);
+                list.CommandItems.Add(ng);
+                // Add method implementation.
+                host.AddScreenMethod("NextPage");
+
+                // Add the required parameters, if there are any.
+                if (host.PrimaryDataSourceParameterProperties != null)
+                {
+                    // Parameters are added after the commands but before the grid, so they appear
+                    // above it in the layout.
+                    foreach (var parameter in host.PrimaryDataSourceParameterProperties)
+                    {
+                        host.AddContentItem(list, parameter.Name, parameter);
+                    }
+                }
+
+                // Create a custom control, add it to the layout and set its data source to 
+                // the query. Expand the custom control to allow you to specify
+                // supplementary pieces of data to be added to the layout. 
+                var gridItem = host.AddContentItem(
+                                list,
+                                host.MakeUniqueLegalNameForContentItem("DalvenoGrid"),
+                                host.PrimaryDataSourceProperty);
+                // No Widget property is set; the paging script written below drives the grid.
+                host.SetContentItemView(gridItem, "Dalveno.LightSwitch:CollectionCustomControl");
+                host.ExpandContentItem(gridItem);                
+                // Resolving fills ChildContentItems; without it First() below has nothing to read
+                // and throws.
+                host.ResolveContentItems();
+                // The list takes its name from the first child's data type, so First() needs at
+                // least one child after expansion.
+                list.Name = ((ContentItem)gridItem.ChildContentItems.First()).DataType + "List"; // e.g.: "CustomersList"
+
+                // add the initialization code to the screen JS file, if it uses JavaScript.
+                if (host.ScreenCodeBehindLanguage == CodeLanguage.JScript)
+                {
+                    // This template takes three slots: {0} screen name, {1} grid control name, {2}
+                    // data source property name.
+                    string addCode = CodeTemplates.PagingGridScreen;
+                    host.AddScreenCodeBehind(Common.GetPreamble());
+                    // The data source name lets the paging methods load pages from the right
+                    // collection.
+                    host.AddScreenCodeBehind(string.Format(addCode, host.ScreenName, gridItem.Name, host.PrimaryDataSourceProperty.Name));
+                    host.AddScreenCodeBehind(string.Empty);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The description of the screen template.
+        /// </summary>
+        public string Description
+        {
+            get
+            {
+                return "A screen used to display a list of items in a grid that supports paging commands.";
+            }
+        }
+
+        /// <summary>
+        /// The display name of the screen template.
+        /// </summary>
+        public string DisplayName
+        {
+            get
+            {
+                return "Dalveno Grid Screen (Paging)";
+            }
+        }
+
+        /// <summary>
+        /// Specifies the preview image for the screen template
+        /// wizard page that appears when the end user selects
+        /// the large icons template gallery view.
+        /// </summary>
+        public Uri PreviewImage
+        {
+            get
+            {
+                return new Uri(
+                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/PagingGridScreenLarge.png",
+                    UriKind.Relative);
+            }
+        }
+
+        /// <summary>
+        /// Specifies the type of the screen's root data source.
+        /// </summary>
+        /// <remarks>
+        /// Use caution when specifying the Query and
+        /// ParameterizedQuery types. For these types, the root
+        /// data source of the screen will be of type CollectionScreenData.
+        /// This enables the user to create an Add, Edit and Delete form
+        /// for an entity with little effort.
+        /// 
+        /// However, specifying these types may not be appropriate if
+        /// the 'shape' of data that the screen will consume is different
+        /// from the shape of the data that the query returns.
+        /// This common with saturated/desaturated pairs.
+        /// </remarks>
+        public RootDataSourceType RootDataSource
+        {
+            get
+            {
+                return RootDataSourceType.Collection;
+            }
+        }
+
+        /// <summary>
+        /// The name that will be given to new screens of this type,
+        /// if the current user lacks permission to save screen templates.
+        /// This is also used as a prefix for unique naming of screens created with
+        /// this template, if the current user has permission to save screen templates.
+        /// </summary>
+        public string ScreenNameFormat
+        {
+            get
+            {
+                // {0} takes the data source name, so "Customers" yields "BrowseCustomers"; the
+                // scrolling grid uses the same format.
+                return "Browse{0}";
+            }
+        }
+
+        /// <summary>
+        /// Specifies an icon for the screen template wizard page smaller than 16px by 16px.
+        /// </summary>
+        public Uri SmallIcon
+        {
+            get
+            {
+                return new Uri(
+                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/PagingGridScreenSmall.png",
+                    UriKind.Relative);
+            }
+        }
+
+        /// <summary>
+        /// Specifies whether the template supports the creation
+        /// of child collection screens.
+        /// </summary>
+        public bool SupportsChildCollections
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The text identifier for the screen template.
+        /// </summary>
+        public string TemplateName
+        {
+            get
+            {
+                // Returns the same identifier the factory's TemplateAttribute uses.
+                return TemplateId;
+            }
+        }
+    }
+}
