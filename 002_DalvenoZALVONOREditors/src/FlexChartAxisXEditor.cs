@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Runtime.Serialization;
 using System.Windows;
-using Dalveno.ZALVONOR.Serialize;
 
 namespace Dalveno.ZALVONOR.Editors
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
-using Dalveno.ZALVONOR.Serialize;
 using System.Runtime.Serialization;
 
 namespace Dalveno.ZALVONOR.Editors

@@ -6,7 +6,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
-using Dalveno.ZALVONOR.Serialize;
 using Dalveno.ZALVONOR.Editors;
 
 namespace Dalveno.ZALVONOR.Editors

@@ -4,7 +4,6 @@ using Microsoft.LightSwitch.Designers.PropertyPages.UI;
 using Microsoft.LightSwitch.Designers.PropertyPages;
 using System.Windows;
 using System.Reflection;
-using Dalveno.ZALVONOR.Serialize;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.PropertyPages;
 using System.Windows.Controls.Primitives;
 using System.Windows.Controls;

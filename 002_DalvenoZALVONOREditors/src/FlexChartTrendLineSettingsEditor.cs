@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Runtime.Serialization;
 using System.Windows;
-using Dalveno.ZALVONOR.Serialize;
 using System.ComponentModel;
 
 namespace Dalveno.ZALVONOR.Editors

@@ -3,14 +3,10 @@ using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using Microsoft.LightSwitch;
 using Microsoft.LightSwitch.Designers.PropertyPages.UI;
-using Microsoft.LightSwitch.Designers.PropertyPages.Controls;
 using Microsoft.LightSwitch.Designers.PropertyPages.ViewModel;
-using Microsoft.LightSwitch.Designers.Common;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.PropertyPages;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.DesignerModels;
 using C1.Util.Licensing;
-using Microsoft.LightSwitch.Developer;
-using Microsoft.LightSwitch.Designers.Common.Resources;
 
 /// <summary>
 /// The underlying type is long so that Value fits. Trial is 30.

@@ -154,10 +154,10 @@ namespace Dalveno.ZALVONOR.Editors
             {
                 _model = Activator.CreateInstance(_type) as InputBase;
                 _model.InputControl = control;
-                UpdateValue();
+                UpdateValue(true);
             }
             if (ContentPanel.Children.Count > OriginalPanelChildrenCount)
-                ContentPanel.Children.RemoveRange(OriginalPanelChildrenCount, ContentPanel.Children.Count - 1);
+                ContentPanel.Children.RemoveRange(OriginalPanelChildrenCount, ContentPanel.Children.Count - OriginalPanelChildrenCount);
             var properties = _type.GetProperties().ToList();
             // Sorting by name gives the editor panel a fixed order, because GetProperties does not
             // guarantee one.

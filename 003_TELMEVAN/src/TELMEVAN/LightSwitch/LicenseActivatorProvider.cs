@@ -4,6 +4,7 @@ using Microsoft.LightSwitch.Designers.PropertyPages.UI;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.PropertyPages;
 using System;
+using Dalveno.ZALVONOR.Editors;
 
 namespace TELMEVAN.LightSwitch
 {

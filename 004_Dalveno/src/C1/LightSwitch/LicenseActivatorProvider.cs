@@ -5,13 +5,11 @@ using System.ComponentModel.Composition;
 using Microsoft.LightSwitch;
 using Microsoft.LightSwitch.Designers.PropertyPages;
 using Microsoft.LightSwitch.Designers.PropertyPages.UI;
-using Microsoft.LightSwitch.Designers.PropertyPages.Controls;
 using Microsoft.LightSwitch.Designers.PropertyPages.ViewModel;
-using Microsoft.LightSwitch.Designers.Common;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.PropertyPages;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.DesignerModels;
 using C1.Util.Licensing;
-using Microsoft.LightSwitch.Designers.Common.Resources;
+using Dalveno.ZALVONOR.Editors;
 
 namespace C1.LightSwitch
 {

@@ -8,6 +8,7 @@ namespace C1.LightSwitch {
     using Microsoft.LightSwitch.Designers.PropertyPages.UI;
     using Microsoft.LightSwitch.Designers.PropertyPages.ViewModel;
     using Microsoft.LightSwitch.Model;
+    using Dalveno.ZALVONOR.Editors;
 
     /// <summary>
     /// MEF export that makes LightSwitch use LicenseActivator as the editor for string properties

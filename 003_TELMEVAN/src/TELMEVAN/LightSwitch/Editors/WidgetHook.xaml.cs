@@ -15,6 +15,7 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.DesignerModels;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition;
 using System.IO;
+using Dalveno.ZALVONOR.Editors;
 
 namespace TELMEVAN.LightSwitch.Editors
 {

@@ -1,5 +1,4 @@
 using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
-using Microsoft.LightSwitch.Designers.TemplateCommon;
 using Microsoft.LightSwitch.Model;
 using Microsoft.LightSwitch.Model.Storage;
 using System;

@@ -32,5 +32,36 @@ namespace Dalveno.ZALVONOR.Editors
             else
                 return null;
         }
+
+        /// <summary>
+        /// A field is contained when its name is among the comma-separated names in Text.
+        /// </summary>
+        internal bool ContainsField(string field)
+        {
+            return FieldNames().Contains(field);
+        }
+
+        /// <summary>
+        /// Appends the field's name after the names already in Text, unless it is there.
+        /// </summary>
+        internal void IncludeField(string field)
+        {
+            if (!ContainsField(field))
+                Text = string.Join(",", FieldNames().Concat(new[] { field }));
+        }
+
+        /// <summary>
+        /// Takes the field's name out of Text; the other names keep their order.
+        /// </summary>
+        internal void ExcludeField(string field)
+        {
+            Text = string.Join(",", FieldNames().Where((f) => f != field));
+        }
+
+        // Text is split as MultiSelectComboBox splits it, on commas and spaces.
+        private string[] FieldNames()
+        {
+            return Text == null ? new string[0] : Text.Split(", ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+        }
     }
 }

@@ -15,6 +15,7 @@ namespace Dalveno.LightSwitch.Editors {
     using Microsoft.VisualStudio.Shell;
     using Dalveno.LightSwitch.Resources;
     using Dalveno.LightSwitch.ScreenTemplates;
+    using Dalveno.ZALVONOR.Editors;
 
     /// <summary>
     /// A control that extends the custom control render property editor with an 
@@ -91,7 +92,7 @@ namespace Dalveno.LightSwitch.Editors {
                     var dte = (DTE)Package.GetGlobalService(typeof(DTE));
 
                     // get the LS version to help determine file format to use
-                    var project = dte._DTE.ActiveDocument.ProjectItem.ContainingProject;
+                    var project = dte.ActiveDocument.ProjectItem.ContainingProject;
                     // Reads the version from the project file itself; an empty string means no
                     // LightSwitchVersion element was found and the pre-v3.0 layout is used.
                     var lsVersion = WidgetHookControl.GetLightSwitchVersion(project.FullName);
@@ -118,7 +119,7 @@ namespace Dalveno.LightSwitch.Editors {
                     // file. nb: In LightSwitch v3.0, there are no more .lsml files.
                     ProjectItem projectItem = null;
                     if (lsVersion != "v3.0") {
-                        var item = dte._DTE.ActiveDocument.ProjectItem;
+                        var item = dte.ActiveDocument.ProjectItem;
 
                         // Before v3.0 the script is a child of the active .lsml item; with no
                         // child yet, one is created next to it as the .lsml file name plus ".js".

@@ -2,10 +2,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates {
     using System;
     using System.Linq;
     using System.Management;
-    using Microsoft.LightSwitch.Designers.Core.ScreenDesigner;
-    using Microsoft.LightSwitch.Designers.DesignerFramework;
     using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.DesignerModels;
-    using Microsoft.LightSwitch.Designers.ScreenTemplates.Definition;
     using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
     using Microsoft.LightSwitch.Model;
     using Microsoft.LightSwitch.Model.Storage;

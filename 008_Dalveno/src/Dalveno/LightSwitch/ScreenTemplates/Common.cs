@@ -1,6 +1,5 @@
 namespace Dalveno.LightSwitch.ScreenTemplates {
     using System;
-    using System.Windows;
     using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
     using Microsoft.LightSwitch.Model;
     using Microsoft.LightSwitch.Model.Storage;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using System.Linq;
 using System.Management;
 using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
