@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
+using Microsoft.LightSwitch.Model.Storage;
+
+namespace Example
+{
+    /// <summary>Runs a part's job as the designer would, and prints what it made.</summary>
+    public static class Program
+    {
+        const string Usage =
+            "usage: Example.exe template <TemplateName> <Screen> [<Collection> <Entity> <Field,Field...> [<Parameter,Parameter...>]]";
+
+        public static int Main(string[] args)
+        {
+            if (args.Length >= 3 && args[0] == "template")
+            {
+                return RunTemplate(args);
+            }
+            Console.Error.WriteLine(Usage);
+            Console.Error.WriteLine("templates: " + string.Join(", ", Designer.Exports<IScreenTemplateFactory>().Select(e => e.Metadata["TemplateName"])));
+            return 2;
+        }
+
+        static int RunTemplate(string[] args)
+        {
+            var factory = Designer.FindTemplateFactory(args[1]);
+            if (factory == null)
+            {
+                Console.Error.WriteLine("No screen template is named " + args[1]);
+                return 1;
+            }
+            var host = args.Length >= 6
+                ? new ScreenTemplateHost(args[2], args[3], args[4], Split(args[5]), args.Length > 6 ? Split(args[6]) : null)
+                : new ScreenTemplateHost(args[2]);
+            factory.CreateScreenTemplate().Generate(host);
+
+            PrintItem(host, host.RootContentItem, "");
+            Console.WriteLine("Screen properties: " + string.Join(", ", host.Screen.Properties.Select(Describe)));
+            Console.WriteLine("Screen methods: " + string.Join(", ", host.ScreenMethods));
+            Console.WriteLine("Code-behind:");
+            host.CodeBehind.ForEach(Console.WriteLine);
+            return 0;
+        }
+
+        static string[] Split(string list)
+        {
+            return list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        static string Describe(ScreenPropertyBase property)
+        {
+            var collection = property as ScreenCollectionProperty;
+            if (collection != null)
+            {
+                return property.Name + (collection.DisablePaging ? " (no paging)" : " (page size " + collection.PageSize + ")");
+            }
+            return property.Name + " (" + ((ScreenProperty)property).PropertyType + ")";
+        }
+
+        static void PrintItem(ScreenTemplateHost host, ContentItem item, string indent)
+        {
+            var line = indent + item.Name + " (" + item.Kind + ")";
+            var displayName = item.Attributes.OfType<DisplayName>().FirstOrDefault();
+            if (displayName != null) line += " \"" + displayName.Value + "\"";
+            if (item.DataType != null) line += " of " + item.DataType;
+            if (host.DataSources.ContainsKey(item)) line += " <- " + host.DataSources[item].Name;
+            if (host.Views.ContainsKey(item)) line += " shown as " + host.Views[item];
+            if (item.IsHidden) line += " hidden";
+            Console.WriteLine(line);
+            if (host.ControlPropertyValues.ContainsKey(item))
+            {
+                foreach (var value in host.ControlPropertyValues[item])
+                {
+                    Console.WriteLine(indent + "  | " + value.Key + " = " + value.Value);
+                }
+            }
+            foreach (var source in item.PropertySources)
+            {
+                Console.WriteLine(indent + "  | " + source);
+            }
+            foreach (var command in item.CommandItems)
+            {
+                PrintItem(host, command, indent + "  ");
+            }
+            foreach (var child in item.ChildContentItems)
+            {
+                PrintItem(host, child, indent + "  ");
+            }
+        }
+    }
+}
