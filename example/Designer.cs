@@ -16,7 +16,7 @@ namespace Example
     {
         static readonly string[] Parts =
         {
-            "Dalveno.ZALVONOR.FlexGrid.Design", "Dalveno.LightSwitch.Design",
+            "Dalveno.ZALVONOR.FlexGrid.Design", "Dalveno.ZALVONOR.FlexGrid", "Dalveno.LightSwitch.Design",
         };
 
         /// <summary>

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
+using Microsoft.LightSwitch.Model;
 using Microsoft.LightSwitch.Model.Storage;
 
 namespace Example
@@ -9,13 +12,18 @@ namespace Example
     public static class Program
     {
         const string Usage =
-            "usage: Example.exe template <TemplateName> <Screen> [<Collection> <Entity> <Field,Field...> [<Parameter,Parameter...>]]";
+            "usage: Example.exe template <TemplateName> <Screen> [<Collection> <Entity> <Field,Field...> [<Parameter,Parameter...>]]\n" +
+            "       Example.exe module";
 
         public static int Main(string[] args)
         {
             if (args.Length >= 3 && args[0] == "template")
             {
                 return RunTemplate(args);
+            }
+            if (args.Length == 1 && args[0] == "module")
+            {
+                return ListModules();
             }
             Console.Error.WriteLine(Usage);
             Console.Error.WriteLine("templates: " + string.Join(", ", Designer.Exports<IScreenTemplateFactory>().Select(e => e.Metadata["TemplateName"])));
@@ -40,6 +48,30 @@ namespace Example
             Console.WriteLine("Screen methods: " + string.Join(", ", host.ScreenMethods));
             Console.WriteLine("Code-behind:");
             host.CodeBehind.ForEach(Console.WriteLine);
+            return 0;
+        }
+
+        /// <summary>Each module's model fragments, with the text of every resource key that they refer to.</summary>
+        static int ListModules()
+        {
+            foreach (var export in Designer.Exports<IModuleDefinitionLoader>())
+            {
+                var loader = export.Value;
+                var names = loader.GetType().Assembly.GetManifestResourceNames().Where(n => n.EndsWith(".lsml", StringComparison.Ordinal));
+                Console.WriteLine("Module " + export.Metadata["ModuleName"]);
+                foreach (var fragment in names.Zip(loader.LoadModelFragments(), (name, stream) => new { name, stream }))
+                {
+                    Console.WriteLine("  Fragment " + fragment.name);
+                    using (var reader = new StreamReader(fragment.stream))
+                    {
+                        var keys = Regex.Matches(reader.ReadToEnd(), @"\$\((\w+)\)").Cast<Match>().Select(m => m.Groups[1].Value).Distinct();
+                        foreach (var key in keys)
+                        {
+                            Console.WriteLine("    " + key + " = " + loader.GetModelResourceManager().GetString(key));
+                        }
+                    }
+                }
+            }
             return 0;
         }
 
