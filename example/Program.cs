@@ -1,7 +1,10 @@
 using System;
+using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using C1.Olap;
 using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
 using Microsoft.LightSwitch.Model;
 using Microsoft.LightSwitch.Model.Storage;
@@ -13,7 +16,8 @@ namespace Example
     {
         const string Usage =
             "usage: Example.exe template <TemplateName> <Screen> [<Collection> <Entity> <Field,Field...> [<Parameter,Parameter...>]]\n" +
-            "       Example.exe module";
+            "       Example.exe module\n" +
+            "       Example.exe pivot <file.csv> <RowField,RowField...> <ColumnField,ColumnField...> <ValueField>";
 
         public static int Main(string[] args)
         {
@@ -24,6 +28,10 @@ namespace Example
             if (args.Length == 1 && args[0] == "module")
             {
                 return ListModules();
+            }
+            if (args.Length == 5 && args[0] == "pivot")
+            {
+                return Pivot(args);
             }
             Console.Error.WriteLine(Usage);
             Console.Error.WriteLine("templates: " + string.Join(", ", Designer.Exports<IScreenTemplateFactory>().Select(e => e.Metadata["TemplateName"])));
@@ -73,6 +81,48 @@ namespace Example
                 }
             }
             return 0;
+        }
+
+        /// <summary>Pivots a CSV file with the engine and prints the output view, a row per line.</summary>
+        static int Pivot(string[] args)
+        {
+            var engine = new C1OlapEngine();
+            engine.DataSource = LoadCsv(args[1]).DefaultView;
+            engine.BeginUpdate();
+            engine.ShowKeyColumns = true;
+            Array.ForEach(Split(args[2]), engine.RowFields.Add);
+            Array.ForEach(Split(args[3]), engine.ColumnFields.Add);
+            engine.ValueFields.Add(args[4]);
+            engine.EndUpdate();
+
+            Console.WriteLine(engine.GetViewTitle());
+            var columns = engine.OlapTable.Columns.Cast<DataColumn>().ToList();
+            Console.WriteLine(string.Join("\t", columns.Select(c => c.ColumnName)));
+            foreach (DataRow row in engine.OlapTable.Rows)
+            {
+                var totaled = engine.GetOlapKey(row).Values.Length;
+                Console.WriteLine(string.Join("\t", columns.Select((c, i) => i == totaled && i < engine.RowFields.Count ? "Total" : Convert.ToString(row[c], CultureInfo.InvariantCulture))));
+            }
+            return 0;
+        }
+
+        /// <summary>A CSV file with a header line; a column whose values are all numbers holds doubles.</summary>
+        static DataTable LoadCsv(string path)
+        {
+            var lines = File.ReadAllLines(path).Where(l => l.Trim().Length > 0).Select(l => l.Split(',').Select(v => v.Trim()).ToArray()).ToList();
+            var table = new DataTable();
+            double number;
+            foreach (var name in lines[0])
+            {
+                var index = table.Columns.Count;
+                var numeric = lines.Skip(1).All(l => double.TryParse(l[index], NumberStyles.Float, CultureInfo.InvariantCulture, out number));
+                table.Columns.Add(name, numeric ? typeof(double) : typeof(string));
+            }
+            foreach (var line in lines.Skip(1))
+            {
+                table.Rows.Add(line.Select((v, i) => table.Columns[i].DataType == typeof(double) ? (object)double.Parse(v, CultureInfo.InvariantCulture) : v).ToArray());
+            }
+            return table;
         }
 
         static string[] Split(string list)
