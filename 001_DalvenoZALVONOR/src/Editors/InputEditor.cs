@@ -98,6 +98,8 @@ namespace Dalveno.ZALVONOR.Editors
                     break;
             }
             ControlTypeSelector.ItemsSource = list;
+            ControlTypeSelector.SelectedValuePath = "value";
+            ControlTypeSelector.DisplayMemberPath = "text";
 
             // If no type has been restored yet, the first offered control is chosen. Otherwise the
             // saved control is reselected.
