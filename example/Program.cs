@@ -21,7 +21,7 @@ namespace Example
 
         public static int Main(string[] args)
         {
-            if (args.Length >= 3 && args[0] == "template")
+            if ((args.Length == 3 || args.Length == 6 || args.Length == 7) && args[0] == "template")
             {
                 return RunTemplate(args);
             }
@@ -46,7 +46,7 @@ namespace Example
                 Console.Error.WriteLine("No screen template is named " + args[1]);
                 return 1;
             }
-            var host = args.Length >= 6
+            var host = args.Length > 3
                 ? new ScreenTemplateHost(args[2], args[3], args[4], Split(args[5]), args.Length > 6 ? Split(args[6]) : null)
                 : new ScreenTemplateHost(args[2]);
             factory.CreateScreenTemplate().Generate(host);
