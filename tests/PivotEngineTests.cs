@@ -41,14 +41,20 @@ namespace Tests
             return engine;
         }
 
+        /// <summary>A row's key values joined by "/": "East/Q1", "East" for its subtotal, "" for the grand total.</summary>
+        static string RowKey(C1OlapEngine engine, DataRow row)
+        {
+            return string.Join("/", engine.GetOlapKey(row).Values);
+        }
+
         static IEnumerable<string> RowKeys(C1OlapEngine engine)
         {
-            return engine.OlapTable.Rows.Cast<DataRow>().Select(r => string.Join("/", engine.GetOlapKey(r).Values));
+            return engine.OlapTable.Rows.Cast<DataRow>().Select(r => RowKey(engine, r));
         }
 
         static object Cell(C1OlapEngine engine, string rowKey, string column)
         {
-            return engine.OlapTable.Rows.Cast<DataRow>().Single(r => string.Join("/", engine.GetOlapKey(r).Values) == rowKey)[column];
+            return engine.OlapTable.Rows.Cast<DataRow>().Single(r => RowKey(engine, r) == rowKey)[column];
         }
 
         static IEnumerable<string> Columns(C1OlapEngine engine)
