@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -122,7 +123,7 @@ namespace Dalveno.ZALVONOR.Editors
                     designExt = ".js";
                 }
 
-                var folder = project.ProjectItems.Item(folderName);
+                var folder = project.ProjectItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, folderName, StringComparison.OrdinalIgnoreCase));
                 if (folder == null)
                 {
                     folder = project.ProjectItems.AddFolder(folderName, Constants.vsProjectItemKindPhysicalFolder);
@@ -147,7 +148,7 @@ namespace Dalveno.ZALVONOR.Editors
                 {
                     var vmf = folder.ProjectItems;
 
-                    scriptFile = vmf.Item(screenName + designExt);
+                    scriptFile = vmf.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + designExt, StringComparison.OrdinalIgnoreCase));
                     if (scriptFile == null)
                     {
                         var p = Path.GetDirectoryName(project.FullName);

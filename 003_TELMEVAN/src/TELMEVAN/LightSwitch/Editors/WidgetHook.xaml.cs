@@ -1,6 +1,7 @@
 using Microsoft.LightSwitch.Designers.PropertyPages;
 using Microsoft.LightSwitch.Designers.PropertyPages.UI;
 using System;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
@@ -149,9 +150,9 @@ namespace TELMEVAN.LightSwitch.Editors
                         screenItemExt = ".js";
                     }
 
-                    // Whether a missing folder comes back as null or throws depends on the EnvDTE
-                    // collection.
-                    var screens = activeProject.ProjectItems.Item(folderName);
+                    // The folder is looked up by name, so a missing one comes back as null, where
+                    // the collection's Item throws.
+                    var screens = activeProject.ProjectItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, folderName, StringComparison.OrdinalIgnoreCase));
                     if (screens == null)
                         screens = activeProject.ProjectItems.AddFolder(folderName);
 
@@ -191,7 +192,7 @@ namespace TELMEVAN.LightSwitch.Editors
                         var subItems = screens.ProjectItems;
                         // In v3.0 the code file sits flat in UserCode, named after the screen, for
                         // example "Home.js".
-                        screenItem = subItems.Item(screenName + screenItemExt);
+                        screenItem = subItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + screenItemExt, StringComparison.OrdinalIgnoreCase));
                         if (screenItem == null)
                         {
                             string activeProjectPath = Path.GetDirectoryName(activeProject.FullName);

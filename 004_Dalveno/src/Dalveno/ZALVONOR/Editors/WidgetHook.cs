@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -119,7 +120,7 @@ namespace Dalveno.ZALVONOR.Editors
 				            screenExt = ".js";					            
 				        }
 
-				        var f = project.ProjectItems.Item(folder);
+				        var f = project.ProjectItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, folder, StringComparison.OrdinalIgnoreCase));
 				        // Create sub-folder for Screens
 				        if (f == null)
 				        {
@@ -142,7 +143,7 @@ namespace Dalveno.ZALVONOR.Editors
 				        if (lsVersion == "v3.0")
 				        {
 				            var items = f.ProjectItems;
-				            item = items.Item(screenName + screenExt);
+				            item = items.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + screenExt, StringComparison.OrdinalIgnoreCase));
 				            // Add a custom JS file to the folder for Screens
 				            if (item == null)
 				            {

@@ -1,5 +1,6 @@
 namespace Dalveno.LightSwitch.Editors {
     using System;
+    using System.Linq;
     using System.IO;
     using System.Runtime.InteropServices;
     using System.Windows;
@@ -110,7 +111,7 @@ namespace Dalveno.LightSwitch.Editors {
 
                     // The folder is created when it is missing, so later lookups inside it have a
                     // parent to work in.
-                    ProjectItem screensFolderItem = project.ProjectItems.Item (screensFolder);
+                    ProjectItem screensFolderItem = project.ProjectItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screensFolder, StringComparison.OrdinalIgnoreCase));
                         if (screensFolderItem == null) {
                             screensFolderItem = project.ProjectItems.AddFolder(screensFolder, EnvDTE.Constants.vsProjectItemKindPhysicalFolder);
                     }
@@ -148,7 +149,7 @@ namespace Dalveno.LightSwitch.Editors {
                         projectItem = item;
                     } else {
                         var lsmlFiles = screensFolderItem.ProjectItems;
-                        var item = lsmlFiles.Item(screenName + jsScreenExtension);
+                        var item = lsmlFiles.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + jsScreenExtension, StringComparison.OrdinalIgnoreCase));
 
                         if (item == null) {
                             // no js file, create one
