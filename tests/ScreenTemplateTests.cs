@@ -227,6 +227,31 @@ namespace Tests
             Assert.True(siblings.IndexOf(parameter) < siblings.IndexOf(grid));
         }
 
+        [Theory]
+        [InlineData("Dalveno.ZALVONOR.FlexGrid:EditableFlexGridScreen")]
+        [InlineData("Dalveno.ZALVONOR.FlexGrid:PagingFlexGridScreen")]
+        [InlineData("Dalveno.LightSwitch:EditableGridScreen")]
+        [InlineData("Dalveno.LightSwitch:EventsCalendarScreen")]
+        [InlineData("Dalveno.LightSwitch:GalleryScreen")]
+        [InlineData("Dalveno.LightSwitch:PagingGridScreen")]
+        [InlineData("Dalveno.LightSwitch:ScrollingGridScreen")]
+        public void TheListThatHoldsTheGridIsAGroup(string templateName)
+        {
+            var host = Generate(templateName, Orders("Screen1"));
+
+            Assert.Equal(ContentItemKind.Group, Item(host, "OrderList").Kind);
+        }
+
+        [Theory]
+        [InlineData("Dalveno.LightSwitch:OlapScreen")]
+        [InlineData("Dalveno.LightSwitch:PieChartScreen")]
+        public void TemplatesThatShowACollectionAskForOne(string templateName)
+        {
+            var template = (IScreenTemplateMetadata)Designer.FindTemplateFactory(templateName).CreateScreenTemplate();
+
+            Assert.Equal(RootDataSourceType.Collection, template.RootDataSource);
+        }
+
         [Fact]
         public void NameAlreadyTakenGetsTheNextNumber()
         {

@@ -15,7 +15,6 @@ namespace Microsoft.LightSwitch.Designers.ScreenTemplates.Model
         Collection,
         SingleCollection,
         CollectionScreenParameters,
-        ScreenData,
     }
 
     public interface IScreenTemplate

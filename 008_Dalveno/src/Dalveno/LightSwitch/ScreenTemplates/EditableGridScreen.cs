@@ -63,7 +63,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                 var list = host.AddContentItem(
                     screen,
                     "List",
-                    ContentItemKind.Details);
+                    ContentItemKind.Group);
                 
                 // Add "Add new" button.
                 var addNew = new ContentItem

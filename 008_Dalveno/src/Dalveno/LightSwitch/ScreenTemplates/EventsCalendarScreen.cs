@@ -71,7 +71,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                 var list = host.AddContentItem(
                     screen,
                     "List",
-                    ContentItemKind.Details);
+                    ContentItemKind.Group);
 
                 // Add the required parameters, if there are any.
                 if (host.PrimaryDataSourceParameterProperties != null)

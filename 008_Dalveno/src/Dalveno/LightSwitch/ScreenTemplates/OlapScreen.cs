@@ -31,8 +31,8 @@ namespace Dalveno.LightSwitch.ScreenTemplates
             if (host.PrimaryDataSourceProperty != null)
             {
                 var screenLayout = host.ScreenLayoutContentItem;
-                // The cast assumes the primary data source is a collection property. Any other
-                // property kind throws InvalidCastException here.
+                // The cast assumes the primary data source is a collection property, which
+                // RootDataSource = Collection declares.
                 var collectionProperty = (ScreenCollectionProperty)host.PrimaryDataSourceProperty;
                 // Paging stays on with one row per page, so the screen loads at most one item per
                 // page.
@@ -154,7 +154,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
 
         public RootDataSourceType RootDataSource
         {
-            get { return RootDataSourceType.ScreenData; }
+            get { return RootDataSourceType.Collection; }
         }
 
         public string ScreenNameFormat

@@ -63,7 +63,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                 var list = host.AddContentItem(
                     screen,
                     "List",
-                    ContentItemKind.Details);
+                    ContentItemKind.Group);
                 
                 // Add "Previous" button.
                 var pg = new ContentItem

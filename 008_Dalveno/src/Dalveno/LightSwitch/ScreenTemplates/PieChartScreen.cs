@@ -83,7 +83,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
 
         public RootDataSourceType RootDataSource
         {
-            get { return RootDataSourceType.ScreenData; }
+            get { return RootDataSourceType.Collection; }
         }
 
         public string ScreenNameFormat

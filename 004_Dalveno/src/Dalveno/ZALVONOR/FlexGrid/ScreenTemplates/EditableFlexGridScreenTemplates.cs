@@ -32,7 +32,7 @@ namespace Dalveno.ZALVONOR.FlexGrid.ScreenTemplates
                 ContentItem screenLayoutContentItem = host.ScreenLayoutContentItem;
                 // Commands, parameters and the grid are all placed under this one Details area, so
                 // their order here is the order shown on screen.
-                ContentItem listCommandArea = host.AddContentItem(screenLayoutContentItem, "List", ContentItemKind.Details);
+                ContentItem listCommandArea = host.AddContentItem(screenLayoutContentItem, "List", ContentItemKind.Group);
 
                 // Add list commands.
                 ControlPropertySource previousIcon = Dalveno.ZALVONOR.ScreenTemplates.Common.CreateControlPropertySource(host, "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]", "Microsoft.LightSwitch:String", "msls-back");

@@ -32,7 +32,7 @@ namespace Dalveno.ZALVONOR.FlexGrid.ScreenTemplates
                 // Put the list commands on a new area inside the screen layout.
                 ContentItem screenLayoutContentItem = host.ScreenLayoutContentItem;
                 // Commands, parameters and the grid go into this area in the order they are added.
-                ContentItem listCommandArea = host.AddContentItem(screenLayoutContentItem, "List", ContentItemKind.Details);
+                ContentItem listCommandArea = host.AddContentItem(screenLayoutContentItem, "List", ContentItemKind.Group);
 
                 // Add list commands.
                 ControlPropertySource previousIcon = Dalveno.ZALVONOR.ScreenTemplates.Common.CreateControlPropertySource(host, "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]", "Microsoft.LightSwitch:String", "msls-back");
