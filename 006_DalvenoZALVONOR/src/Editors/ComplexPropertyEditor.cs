@@ -97,8 +97,7 @@ namespace Dalveno.ZALVONOR.Editors
             if (editor._suspendLayout)
             {
                 // The flag is cleared here, so it suppresses exactly one rebuild. If the new value
-                // equals the old one, this callback does not run and the flag stays set until the
-                // next change.
+                // equals the old one, this callback does not run and UpdateValue clears the flag.
                 editor._suspendLayout = false;
             }
             else
@@ -257,10 +256,11 @@ namespace Dalveno.ZALVONOR.Editors
         protected void UpdateValue(bool suspendLayout)
         {
             // The flag is set before Value is assigned, so the property-changed callback sees it
-            // and consumes it.
+            // and consumes it. It is cleared after, for an unchanged value that raises no callback.
             this._suspendLayout = suspendLayout;
             var str = this.GetJsonString();
             this.Value = str;
+            this._suspendLayout = false;
             // Listeners receive the same JSON that was just stored in Value.
             this.OnValueChanged(new ValueChangedEventArgs(str));
         }

@@ -101,9 +101,8 @@ namespace Dalveno.ZALVONOR.Editors
                 string chartType = specific.ContentItem.DataType.Name;
                 UpdateControlType(chartType);
             }
-            // Unlike the selection handler, this assumes the selector already has a selected value
-            // and throws if it has none.
-            if (ControlTypeSelector != null)
+            // As in the selection handler, no editors are built while the selector has no value.
+            if (ControlTypeSelector != null && ControlTypeSelector.SelectedValue != null)
                 CreateControlEditors(ControlTypeSelector.SelectedValue.ToString());
         }
 

@@ -174,11 +174,11 @@ namespace Dalveno.ZALVONOR.Editors
         /// <summary>
         /// Keeps the names already in Text that are still checked, in their old order, then adds
         /// newly checked names after them. For example, Text "A,B" with B unchecked and C checked
-        /// becomes "A,C".
+        /// becomes "A,C". Without an item list (no item source yet) Text is left as it is.
         /// </summary>
         void UpdateValue()
         {            
-            if (!_suspendUpdate)
+            if (!_suspendUpdate && MultiSelectItems != null)
             {
                 var oldSelectedList = Text != null ?
                     Text.Split(", ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries)
