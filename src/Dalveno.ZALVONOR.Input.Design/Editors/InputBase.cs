@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 
@@ -45,12 +46,12 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "min")]
         [DisplayName("Min:")]
         [Description("Gets or sets the earliest date that the user can select in the calendar.")]
-        public System.Nullable<System.DateTime> Min { get; set; }
+        public DateTime? Min { get; set; }
 
         [DataMember(Name = "max")]
         [DisplayName("Max:")]
         [Description("Gets or sets the latest date that the user can select in the calendar.")]
-        public System.Nullable<System.DateTime> Max { get; set; }
+        public DateTime? Max { get; set; }
 
         /// <summary>
         /// Stored as 0 to 6, beginning with Sunday. Null means no day was chosen.
@@ -70,7 +71,7 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "displayMonth")]
         [DisplayName("Display Month:")]
         [Description("Gets or sets the month displayed in the calendar. Set it as a string in a date format: 'dd/mm/yyyy'")]
-        public System.Nullable<System.DateTime> DisplayMonth { get; set; }
+        public DateTime? DisplayMonth { get; set; }
 
         [DataMember(Name = "showHeader")]
         [DisplayName("Show Header")]
@@ -205,12 +206,12 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "min")]
         [DisplayName("Min:")]
         [Description("Gets or sets the earliest date that the user can enter.")]
-        public System.Nullable<System.DateTime> Min { get; set; }
+        public DateTime? Min { get; set; }
 
         [DataMember(Name = "max")]
         [DisplayName("Max:")]
         [Description("Gets or sets the latest date that the user can enter.")]
-        public System.Nullable<System.DateTime> Max { get; set; }
+        public DateTime? Max { get; set; }
 
         [DataMember(Name = "format")]
         [DisplayName("Format:")]
@@ -285,12 +286,12 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "min")]
         [DisplayName("Min:")]
         [Description("Gets or sets the smallest number that the user can enter.")]
-        public System.Nullable<float> Min { get; set; }
+        public float? Min { get; set; }
 
         [DataMember(Name = "max")]
         [DisplayName("Max:")]
         [Description("Gets or sets the largest number that the user can enter.")]
-        public System.Nullable<float> Max { get; set; }
+        public float? Max { get; set; }
 
         /// <summary>
         /// The spinner has an effect only when Step is non-zero, so a null Step leaves it inactive.
@@ -298,7 +299,7 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "step")]
         [DisplayName("Step:")]
         [Description("Gets or sets the amount to add or subtract to the Value property when the user clicks the spinner buttons.")]
-        public System.Nullable<float> Step { get; set; }
+        public float? Step { get; set; }
 
         [DataMember(Name = "format")]
         [DisplayName("Format:")]
@@ -363,12 +364,12 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "min")]
         [DisplayName("Min:")]
         [Description("Gets or sets the earliest time that the user can enter.")]
-        public System.Nullable<System.DateTime> Min { get; set; }
+        public DateTime? Min { get; set; }
 
         [DataMember(Name = "max")]
         [DisplayName("Max:")]
         [Description("Gets or sets the earliest time that the user can enter.")]
-        public System.Nullable<System.DateTime> Max { get; set; }
+        public DateTime? Max { get; set; }
 
         [DataMember(Name = "format")]
         [DisplayName("Format:")]
@@ -382,7 +383,7 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "step")]
         [DisplayName("Step:")]
         [Description("Gets or sets the number of minutes between entries in the drop-down list.")]
-        public System.Nullable<int> Step { get; set; }
+        public int? Step { get; set; }
 
         [DataMember(Name = "isContentHtml")]
         [DisplayName("Is Content Html")]
@@ -397,12 +398,12 @@ namespace Dalveno.ZALVONOR.Editors
         [DataMember(Name = "maxDropDownHeight")]
         [DisplayName("Max DropDown Height:")]
         [Description("Gets or sets the maximum height of the drop-down list.")]
-        public System.Nullable<float> MaxDropDownHeight { get; set; }
+        public float? MaxDropDownHeight { get; set; }
 
         [DataMember(Name = "maxDropDownWidth")]
         [DisplayName("Max DropDown Width:")]
         [Description("Gets or sets the maximum width of the drop-down list.")]
-        public System.Nullable<float> MaxDropDownWidth { get; set; }
+        public float? MaxDropDownWidth { get; set; }
 
         [DataMember(Name = "disabled")]
         [DisplayName("Disabled")]
