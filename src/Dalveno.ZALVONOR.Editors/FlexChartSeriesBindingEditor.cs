@@ -43,8 +43,7 @@ namespace Dalveno.ZALVONOR.Editors
                 Source = new Uri(resourcePath, System.UriKind.Relative)
             };
             // A missing key returns null. An entry of another type makes the cast throw.
-            DataTemplate template = (DataTemplate)rd["FlexChartSeriesBindingEditorTemplate"];
-            return template;
+            return (DataTemplate)rd["FlexChartSeriesBindingEditorTemplate"];
         }
     }
 }

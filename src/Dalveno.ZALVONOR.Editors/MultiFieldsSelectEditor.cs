@@ -1,6 +1,5 @@
 using Microsoft.LightSwitch.Designers.PropertyPages;
 using Microsoft.LightSwitch.Designers.ScreenDesigner.Definition.PropertyPages;
-using Microsoft.LightSwitch.Model;
 using System.Linq;
 using System.Collections.Generic;
 
@@ -51,7 +50,7 @@ namespace Dalveno.ZALVONOR.Editors
             {
                 // RowVersion properties are left out of the choices. When no entry is attached,
                 // null is returned.
-                return specific.ContentItem.ParentViewModel.DataType.Properties.Where<IDataTypePropertyDefinition>(p => p.PropertyType.Id != "Microsoft.LightSwitch:RowVersion").Select(p => p.Name).ToList();
+                return specific.ContentItem.ParentViewModel.DataType.Properties.Where(p => p.PropertyType.Id != "Microsoft.LightSwitch:RowVersion").Select(p => p.Name).ToList();
             }
             return null;
         }
