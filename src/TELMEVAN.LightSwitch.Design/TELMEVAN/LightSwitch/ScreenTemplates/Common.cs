@@ -13,8 +13,7 @@ namespace TELMEVAN.LightSwitch.ScreenTemplates
         static internal string GetPreamble() {
             // The assembly version fills {0} of the comment header placed at the top of newly
             // created code files.
-            var preamble = string.Format(CodeTemplates.preamble, VersionInfo.AssemblyVersion);
-            return preamble;
+            return string.Format(CodeTemplates.preamble, VersionInfo.AssemblyVersion);
         }
 
         /// <summary>
@@ -38,14 +37,14 @@ namespace TELMEVAN.LightSwitch.ScreenTemplates
         /// </summary>
         static internal ControlPropertySource CreateTapHandler(IScreenTemplateHost host, string commandName)
         {
-            var chart = new ControlPropertySource();
-            chart.Property = "Microsoft.LightSwitch.MobileWeb:RootControl/Properties[Tap]";
+            var source = new ControlPropertySource();
+            source.Property = "Microsoft.LightSwitch.MobileWeb:RootControl/Properties[Tap]";
             var call = host.CreateCallExpression($"{host.ScreenName}/Methods[{commandName}]");
-            chart.Source = new ScreenExpressionTree
+            source.Source = new ScreenExpressionTree
             {
                 Body = host.CreateChainExpression(call)
             };
-            return chart;
+            return source;
         }
 
         /// <summary>
@@ -54,17 +53,17 @@ namespace TELMEVAN.LightSwitch.ScreenTemplates
         /// </summary>
         static internal ControlPropertySource CreateDialogTapHandler(IScreenTemplateHost host, string dialogName)
         {
-            var chart = new ControlPropertySource();
-            chart.Property = "Microsoft.LightSwitch.MobileWeb:RootControl/Properties[Tap]";
+            var source = new ControlPropertySource();
+            source.Property = "Microsoft.LightSwitch.MobileWeb:RootControl/Properties[Tap]";
             var call = host.CreateCallExpression($"{host.ScreenName}/Methods[showDialog]");
             var arg1 = host.CreateArgumentExpression("dialogName");
             arg1.Value = new ConstantExpression { ResultType = ":String", Value = dialogName };
             call.Arguments.Add(arg1);
-            chart.Source = new ScreenExpressionTree
+            source.Source = new ScreenExpressionTree
             {
-                Body = host.CreateChainExpression((Expression)call)
+                Body = host.CreateChainExpression(call)
             };
-            return chart;
+            return source;
         }
 
         /// <summary>
@@ -73,15 +72,14 @@ namespace TELMEVAN.LightSwitch.ScreenTemplates
         /// </summary>
         static internal ControlPropertySource CreateControlPropertySource(IScreenTemplateHost host, string propertyPath, string typeName, string value)
         {
-            var chart = new ControlPropertySource();
-            chart.Property = propertyPath;
+            var source = new ControlPropertySource();
+            source.Property = propertyPath;
             var type = (IDataType)host.FindGlobalModelItem(typeName);
-            var start = host.CreateConstantExpression(type, value);
-            chart.Source = new ScreenExpressionTree
+            source.Source = new ScreenExpressionTree
             {
-                Body = start
+                Body = host.CreateConstantExpression(type, value)
             };
-            return chart;
+            return source;
         }
 
         /// <summary>

@@ -83,19 +83,19 @@ namespace TELMEVAN.LightSwitch.Editors
                 // entry; anything else throws here.
                 foreach (ContentPresenter child in sp.Children)
                 {
-                    var e2 = child.Content as IBindablePropertyEntry;
-                    var name = e2.Entry.PropertyName;
+                    var childEntry = child.Content as IBindablePropertyEntry;
+                    var name = childEntry.Entry.PropertyName;
                     if (name.EndsWith(RenderPropertyName))
                     {
                         editCode = child;
                     }
                     else if (name.EndsWith(WidgetPropertyName))
                     {
-                        widgetEntry = e2;
+                        widgetEntry = childEntry;
                     }
                     else if (name.EndsWith(LicensePropertyName))
                     {
-                        licenseEntry = e2;
+                        licenseEntry = childEntry;
                     }
                 }
 
@@ -281,10 +281,10 @@ namespace TELMEVAN.LightSwitch.Editors
     /// </summary>
     public class AddCodeCommand : System.Windows.Input.ICommand
     {
-        Action _a;
-        public AddCodeCommand(Action a)
+        Action _action;
+        public AddCodeCommand(Action action)
         {
-            _a = a;
+            _action = action;
         }
         public bool CanExecute(object parameter)
         {
@@ -295,7 +295,7 @@ namespace TELMEVAN.LightSwitch.Editors
 
         public void Execute(object parameter)
         {
-            _a();
+            _action();
         }
     }
 }
