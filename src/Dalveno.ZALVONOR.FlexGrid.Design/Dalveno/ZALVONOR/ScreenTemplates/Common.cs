@@ -28,9 +28,9 @@ namespace Dalveno.ZALVONOR.ScreenTemplates
 			src.Property = propertyPath;
 			// typeName must resolve to a global IDataType model item, and value is the constant's
 			// text in that type.
-			Expression e1 = host.CreateConstantExpression(
+			Expression constant = host.CreateConstantExpression(
 				(IDataType)host.FindGlobalModelItem(typeName), value);
-			src.Source = new ScreenExpressionTree { Body = e1 };
+			src.Source = new ScreenExpressionTree { Body = constant };
 			return src;
 		}
 
@@ -57,11 +57,11 @@ namespace Dalveno.ZALVONOR.ScreenTemplates
 			command.Kind = ContentItemKind.Command;
 			ControlPropertySource tap = CreateTapHandler(host, commandName);
             // The Boolean constant is written as "True" or "False" text.
-            ControlPropertySource iae = CreateControlPropertySource(host, "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
+            ControlPropertySource hiddenIfDisabledSource = CreateControlPropertySource(host, "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
 				"Microsoft.LightSwitch:Boolean", (hiddenIfDisabled ? "True" : "False"));
 			
 			command.PropertySources.Add(tap);
-			command.PropertySources.Add(iae);
+			command.PropertySources.Add(hiddenIfDisabledSource);
 			// The icon source is added exactly as given by the caller.
 			command.PropertySources.Add(icon);
 			

@@ -30,8 +30,8 @@ namespace Dalveno.ZALVONOR.FlexGrid.ScreenTemplates
 
                 // Put the list commands on a new area inside the screen layout.
                 ContentItem screenLayoutContentItem = host.ScreenLayoutContentItem;
-                // Commands, parameters and the grid are all placed under this one Details area, so
-                // their order here is the order shown on screen.
+                // Commands, parameters and the grid are all placed under this one group, so their
+                // order here is the order shown on screen.
                 ContentItem listCommandArea = host.AddContentItem(screenLayoutContentItem, "List", ContentItemKind.Group);
 
                 // Add list commands.

@@ -8,11 +8,11 @@ namespace Dalveno.ZALVONOR.Editors
 	/// </summary>
 	class AddCodeCommand : ICommand
 	{
-		private Action _a;
+		private Action _action;
 
-		public AddCodeCommand(Action a)
+		public AddCodeCommand(Action action)
 		{
-			_a = a;
+			_action = action;
 		}
 
 		#region ICommand
@@ -29,7 +29,7 @@ namespace Dalveno.ZALVONOR.Editors
 
 		public void Execute(object parameter)
 		{
-			_a();
+			_action();
 		}
 
 		#endregion

@@ -30,7 +30,7 @@ namespace Dalveno.ZALVONOR.Editors
         {
             base.OnInitialized(e);
             // The initial check state mirrors whether the list already has the field.
-            this.IsChecked = new bool?(this.List.ContainsField(this.Title));
+            this.IsChecked = this.List.ContainsField(this.Title);
         }
 
         protected override void OnChecked(RoutedEventArgs e)
