@@ -146,16 +146,16 @@ namespace Dalveno.ZALVONOR.Editors
 
                 if (lsversion == "v3.0")
                 {
-                    var vmf = folder.ProjectItems;
+                    var folderItems = folder.ProjectItems;
 
-                    scriptFile = vmf.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + designExt, StringComparison.OrdinalIgnoreCase));
+                    scriptFile = folderItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + designExt, StringComparison.OrdinalIgnoreCase));
                     if (scriptFile == null)
                     {
-                        var p = Path.GetDirectoryName(project.FullName);
-                        var fileName = Path.Combine(p, folderName, screenName + codeExt);
+                        var projectDirectory = Path.GetDirectoryName(project.FullName);
+                        var fileName = Path.Combine(projectDirectory, folderName, screenName + codeExt);
                         createFile(fileName);
 
-                        scriptFile = vmf.AddFromFile(fileName);
+                        scriptFile = folderItems.AddFromFile(fileName);
                     }
                 }
                 else
@@ -189,10 +189,9 @@ namespace Dalveno.ZALVONOR.Editors
                 // keeps repeated clicks from creating duplicates.
                 if (!td.MarkText(renderCode, (int)vsFindOptions.vsFindOptionsFromStart))
                 {
-                    var defscript = defaultScript;
                     // The default script is a format string: {0} is the screen name and {1} is the
                     // control name.
-                    var code = Environment.NewLine + string.Format(defscript, screenName, controlName) + Environment.NewLine;
+                    var code = Environment.NewLine + string.Format(defaultScript, screenName, controlName) + Environment.NewLine;
                     td.EndPoint.CreateEditPoint().ReplaceText(0, code, (int)vsEPReplaceTextOptions.vsEPReplaceTextAutoformat);
                 }
             }
@@ -225,11 +224,11 @@ namespace Dalveno.ZALVONOR.Editors
     /// </summary>
     class AddCodeCommand : ICommand
     {
-        private Action _a;
+        private Action _action;
 
-        public AddCodeCommand(Action a)
+        public AddCodeCommand(Action action)
         {
-            _a = a;
+            _action = action;
         }
 
         public bool CanExecute(object parameter)
@@ -241,7 +240,7 @@ namespace Dalveno.ZALVONOR.Editors
 
         public void Execute(object parameter)
         {
-            _a();
+            _action();
         }
     }
 }

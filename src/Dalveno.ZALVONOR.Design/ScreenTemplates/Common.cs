@@ -56,12 +56,12 @@ namespace Dalveno.ZALVONOR.ScreenTemplates
                 Attributes = { displayNameAttribute },
                 Kind = ContentItemKind.Command
             };
-            var tapHander = CreateTapHandler(host, commandName);
+            var tapHandler = CreateTapHandler(host, commandName);
             var hiddenIfDisabledSource =
                 CreateControlPropertySource(host, "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]", "Microsoft.LightSwitch:Boolean",
                                             hiddenIfDisabled ? "True" : "False");
 
-            rootCommand.PropertySources.Add(tapHander);
+            rootCommand.PropertySources.Add(tapHandler);
             rootCommand.PropertySources.Add(hiddenIfDisabledSource);
             // The icon source is added as given, with no null check.
             rootCommand.PropertySources.Add(icon);

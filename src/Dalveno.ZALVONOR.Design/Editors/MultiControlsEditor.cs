@@ -98,8 +98,7 @@ namespace Dalveno.ZALVONOR.Editors
             // value already matches the item's data type.
             if (specific != null)
             {
-                string chartType = specific.ContentItem.DataType.Name;
-                UpdateControlType(chartType);
+                UpdateControlType(specific.ContentItem.DataType.Name);
             }
             // As in the selection handler, no editors are built while the selector has no value.
             if (ControlTypeSelector != null && ControlTypeSelector.SelectedValue != null)
@@ -180,15 +179,15 @@ namespace Dalveno.ZALVONOR.Editors
                 // the app items of the current project in LightSwitch.
                 // There we search for the Entities, also known as tables.
                 // All of them are afterwards added to the combobox.
-                var itemsprovider = ((IBaseDesignerViewModel)specific.ContentItem).DesignerViewModel.ScreenApplicationItemCategory.ScopedApplicationItemsProvider;
+                var itemsProvider = ((IBaseDesignerViewModel)specific.ContentItem).DesignerViewModel.ScreenApplicationItemCategory.ScopedApplicationItemsProvider;
 
                 // Only the first category named "Data" is read; the loop stops after it.
-                foreach (var provider in itemsprovider.InitializedCategories)
+                foreach (var category in itemsProvider.InitializedCategories)
                 {
-                    if (provider.Name == "Data")
+                    if (category.Name == "Data")
                     {
                         string datasourceName;
-                        foreach (var item in provider.Items)
+                        foreach (var item in category.Items)
                         {
                             // An item whose parent is an entity container gets a "Container/Table"
                             // entry, and one without gets just the table name.

@@ -12,8 +12,7 @@ namespace Dalveno.ZALVONOR.Editors
         /// </summary>
         public static string GetJsonString<T>(T obj)
         {
-            var jsonEmptied = obj as IJsonEmptiable;
-            if (obj is IJsonEmptiable && jsonEmptied.IsEmpty())
+            if (obj is IJsonEmptiable jsonEmptied && jsonEmptied.IsEmpty())
                 return null;
             System.Runtime.Serialization.Json.DataContractJsonSerializerSettings serializerSettings = new System.Runtime.Serialization.Json.DataContractJsonSerializerSettings();
             serializerSettings.EmitTypeInformation = System.Runtime.Serialization.EmitTypeInformation.Never;
@@ -23,8 +22,7 @@ namespace Dalveno.ZALVONOR.Editors
             {
                 ser.WriteObject(streamMem, obj);
                 // The serializer writes UTF-8, so decoding the whole buffer yields the JSON text.
-                var result = Encoding.UTF8.GetString(streamMem.ToArray());
-                return result;
+                return Encoding.UTF8.GetString(streamMem.ToArray());
             }
         }
 

@@ -88,9 +88,7 @@ namespace Dalveno.ZALVONOR.Editors
         {
             get
             {
-                var items = ItemsSource as IList<MultiSelectItem>;
-
-                return items;
+                return ItemsSource as IList<MultiSelectItem>;
             }
         }
 

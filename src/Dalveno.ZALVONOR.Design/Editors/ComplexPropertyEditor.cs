@@ -494,9 +494,9 @@ namespace Dalveno.ZALVONOR.Editors
             subValue.Margin = new Thickness(0, 10, 0, 0);
             subValue.Content = this.GetDisplayName(propInfo);
             subValue.IsThreeState = nullable;
-            // Both branches perform the same cast. A non-nullable bool boxes to a bool?, so a
-            // two-state box shows true or false.
-            subValue.IsChecked = (nullable ? (bool?)propInfo.GetValue(model, new object[] { }) : (bool?)propInfo.GetValue(model, new object[] { }));
+            // A non-nullable bool unboxes to a bool? as well, so a two-state box shows true or
+            // false.
+            subValue.IsChecked = (bool?)propInfo.GetValue(model, new object[] { });
             subValue.ToolTip = this.GetDescription(propInfo);
 
             subValue.Click += (s, e) =>
