@@ -1147,13 +1147,11 @@ namespace C1.Olap
 							case "C1OlapEngine":
 								if (xr.MoveToAttribute("ShowTotalsRows"))
 								{
-									var val = (ShowTotals)Enum.Parse(typeof(ShowTotals), xr.Value, true);
-									this.ShowTotalsRows = val;
+									this.ShowTotalsRows = (ShowTotals)Enum.Parse(typeof(ShowTotals), xr.Value, true);
 								}
 								if (xr.MoveToAttribute("ShowTotalsColumns"))
 								{
-									var val = (ShowTotals)Enum.Parse(typeof(ShowTotals), xr.Value, true);
-									this.ShowTotalsColumns = val;
+									this.ShowTotalsColumns = (ShowTotals)Enum.Parse(typeof(ShowTotals), xr.Value, true);
 								}
 								// Older boolean attributes are read after the enum ones, so when
 								// both are present the boolean wins.
