@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The script templates of TELMEVAN.LightSwitch.Design and 008, read through each part's CodeTemplates class.</summary>
+    /// <summary>The script templates of TELMEVAN.LightSwitch.Design and Dalveno.LightSwitch.Design, read through each part's CodeTemplates class.</summary>
     public class CodeTemplateTests
     {
         [Theory]

@@ -12,12 +12,12 @@ using Dalveno.LightSwitch.Resources;
 namespace Dalveno.LightSwitch.ScreenTemplates
 {
     /// <summary>
-    /// This template can be used to create "Dalveno Grid Screen (Editing)" screens.
+    /// This template can be used to create "Dalveno Grid Screen (Paging)" screens.
     /// </summary>
+    [TemplateAttribute("Dalveno.LightSwitch:PagingGridScreen")]
     [Export(typeof(IScreenTemplateFactory))]
-    [TemplateAttribute("Dalveno.LightSwitch:EditableGridScreen")]
     [TargetPlatform("MobileWeb")]
-    internal class EditableGridScreenFactory : IScreenTemplateFactory
+    internal class PagingGridScreenFactory : IScreenTemplateFactory
     {
         /// <summary>
         /// MEF discovers this factory through the IScreenTemplateFactory export and calls it for
@@ -25,20 +25,20 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         /// </summary>
         IScreenTemplate IScreenTemplateFactory.CreateScreenTemplate()
         {
-            return new EditableGridScreen();
+            return new PagingGridScreen();
         }
     }
 
     /// <summary>
-    /// Provides the implementation for "Dalveno Grid Screen (Editing)" screens.
+    /// Provides the implementation for "Dalveno Grid Screen (Paging)" screens.
     /// </summary>
-    internal class EditableGridScreen : IScreenTemplate, IScreenTemplateMetadata
+    internal class PagingGridScreen : IScreenTemplate, IScreenTemplateMetadata
     {
         /// <summary>
         /// Must match the TemplateAttribute string on the factory, since TemplateName returns this
         /// value.
         /// </summary>
-        internal const string TemplateId = "Dalveno.LightSwitch:EditableGridScreen";
+        internal const string TemplateId = "Dalveno.LightSwitch:PagingGridScreen";
 
         /// <summary>
         /// Called when the template should generate the screen.
@@ -50,7 +50,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         public void Generate(IScreenTemplateHost host)
         {
             // Set the screen type.
-            Common.SetScreenType(host, "Edit");
+            Common.SetScreenType(host, "Browse");
 
             // Proceed only if there is a data source.
             if (host.PrimaryDataSourceProperty != null)
@@ -65,63 +65,60 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                     "List",
                     ContentItemKind.Group);
                 
-                // Add "Add new" button.
-                var addNew = new ContentItem
+                // Add "Previous" button.
+                var previousPage = new ContentItem
                 {
-                    Attributes = { new DisplayName() { Value = "Add" } },
+                    Attributes = { new DisplayName() { Value = "Previous" } },
                     Kind = ContentItemKind.Command,
-                    Name = "AddNew"
+                    Name = "PreviousPage"
                 };
-                // The tap handler binds the button to the screen method of the same name,
-                // "AddNew", added just below; the two names must stay equal.
-                var addNewGroup = Common.CreateTapHandler(host, "AddNew");
-                // HiddenIfDisabled = False keeps the button visible, greyed out, when the command
-                // cannot run.
-                var addNewVisible = Common.CreateControlPropertySource(
-                    host,
-                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
-                    "Microsoft.LightSwitch:Boolean",
-                    "False");
-                // "msls-add" is the icon class shown on the command button.
-                var addNewIcon = Common.CreateControlPropertySource(
-                    host,
-                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
-                    "Microsoft.LightSwitch:String",
-                    "msls-add");
-                addNew.PropertySources.Add(addNewGroup);
-                addNew.PropertySources.Add(addNewVisible);
-                addNew.PropertySources.Add(addNewIcon);
-                // Commands go onto the list's command bar, not into its content items.
-                list.CommandItems.Add(addNew);
-                // Add method implementation.
-                host.AddScreenMethod("AddNew");
-
-                // Add "Delete selected items" button.
-                var deleteSelected = new ContentItem
-                {
-                    Attributes = { new DisplayName() { Value = "Delete" } },
-                    Kind = ContentItemKind.Command,
-                    Name = "DeleteSelected"
-                };
-                // Bound to the "DeleteSelected" screen method added below; the names must stay
+                // Bound to the "PreviousPage" screen method added below; the names must stay
                 // equal.
-                var deleteSelectedGroup = Common.CreateTapHandler(host, "DeleteSelected");
-                var deleteSelectedVisible = Common.CreateControlPropertySource(
+                var previousPageTapHandler = Common.CreateTapHandler(host, "PreviousPage");
+                // HiddenIfDisabled = False keeps the button visible, greyed out, when there is no
+                // earlier page to go to.
+                var previousPageVisible = Common.CreateControlPropertySource(
                     host,
                     "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
                     "Microsoft.LightSwitch:Boolean",
                     "False");
-                var deleteSelectedIcon = Common.CreateControlPropertySource(
+                var previousPageIcon = Common.CreateControlPropertySource(
                     host,
                     "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
                     "Microsoft.LightSwitch:String",
-                    "msls-trash");
-                deleteSelected.PropertySources.Add(deleteSelectedGroup);
-                deleteSelected.PropertySources.Add(deleteSelectedVisible);
-                deleteSelected.PropertySources.Add(deleteSelectedIcon);
-                list.CommandItems.Add(deleteSelected);
+                    "msls-back");
+                previousPage.PropertySources.Add(previousPageTapHandler);
+                previousPage.PropertySources.Add(previousPageVisible);
+                previousPage.PropertySources.Add(previousPageIcon);
+                // Previous is added before Next, which sets their order on the command bar.
+                list.CommandItems.Add(previousPage);
                 // Add method implementation.
-                host.AddScreenMethod("DeleteSelected");
+                host.AddScreenMethod("PreviousPage");
+                // Add "Next" button.
+                var nextPage = new ContentItem
+                {
+                    Attributes = { new DisplayName() { Value = "Next" } },
+                    Kind = ContentItemKind.Command,
+                    Name = "NextPage"
+                };
+                // Bound to the "NextPage" screen method added below; the names must stay equal.
+                var nextPageTapHandler = Common.CreateTapHandler(host, "NextPage");
+                var nextPageVisible = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
+                    "Microsoft.LightSwitch:Boolean",
+                    "False");
+                var nextPageIcon = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
+                    "Microsoft.LightSwitch:String",
+                    "msls-move");
+                nextPage.PropertySources.Add(nextPageTapHandler);
+                nextPage.PropertySources.Add(nextPageVisible);
+                nextPage.PropertySources.Add(nextPageIcon);
+                list.CommandItems.Add(nextPage);
+                // Add method implementation.
+                host.AddScreenMethod("NextPage");
 
                 // Add the required parameters, if there are any.
                 if (host.PrimaryDataSourceParameterProperties != null)
@@ -141,8 +138,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                                 list,
                                 host.MakeUniqueLegalNameForContentItem("DalvenoGrid"),
                                 host.PrimaryDataSourceProperty);
-                // No Widget property is set here, unlike the calendar and gallery; the grid is
-                // driven by the code-behind written below.
+                // No Widget property is set; the paging script written below drives the grid.
                 host.SetContentItemView(gridItem, "Dalveno.LightSwitch:CollectionCustomControl");
                 host.ExpandContentItem(gridItem);                
                 // Resolving fills ChildContentItems; without it First() below has nothing to read
@@ -157,12 +153,11 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                 {
                     // This template takes three slots: {0} screen name, {1} grid control name, {2}
                     // data source property name.
-                    string addCode = CodeTemplates.EditableGridScreen;
+                    string addCode = CodeTemplates.PagingGridScreen;
                     host.AddScreenCodeBehind(Common.GetPreamble());
-                    // The data source name is passed so the script can reach the collection behind
-                    // the grid, e.g. "Customers".
+                    // The data source name lets the paging methods load pages from the right
+                    // collection.
                     host.AddScreenCodeBehind(string.Format(addCode, host.ScreenName, gridItem.Name, host.PrimaryDataSourceProperty.Name));
-                    // The empty entry ends the appended block with a blank line.
                     host.AddScreenCodeBehind(string.Empty);
                 }
             }
@@ -175,7 +170,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         {
             get
             {
-                return "A screen used to edit a list of items in a grid that supports infinite scrolling.";
+                return "A screen used to display a list of items in a grid that supports paging commands.";
             }
         }
 
@@ -186,7 +181,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         {
             get
             {
-                return "Dalveno Grid Screen (Editing)";
+                return "Dalveno Grid Screen (Paging)";
             }
         }
 
@@ -200,7 +195,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
             get
             {
                 return new Uri(
-                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/EditableGridScreenLarge.png",
+                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/PagingGridScreenLarge.png",
                     UriKind.Relative);
             }
         }
@@ -238,8 +233,9 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         {
             get
             {
-                // {0} takes the data source name, so "Customers" yields "EditCustomers".
-                return "Edit{0}";
+                // {0} takes the data source name, so "Customers" yields "BrowseCustomers"; the
+                // scrolling grid uses the same format.
+                return "Browse{0}";
             }
         }
 
@@ -251,7 +247,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
             get
             {
                 return new Uri(
-                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/EditableGridScreenSmall.png",
+                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/PagingGridScreenSmall.png",
                     UriKind.Relative);
             }
         }

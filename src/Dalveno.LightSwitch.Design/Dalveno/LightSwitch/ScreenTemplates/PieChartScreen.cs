@@ -16,7 +16,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
     {
         internal const string TemplateId = "Dalveno.LightSwitch:PieChartScreen";
 
-        #region IScreenTemplate 2nd pass membersz
+        #region IScreenTemplate members
 
         public void Generate(IScreenTemplateHost host)
         {

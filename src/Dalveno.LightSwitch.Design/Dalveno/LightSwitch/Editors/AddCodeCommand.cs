@@ -7,10 +7,10 @@ namespace Dalveno.LightSwitch.Editors {
         /// <summary>
         /// Wraps an action as a WPF ICommand, so a Hyperlink can run it.
         /// </summary>
-        Action _a;
+        Action _action;
 
-        public AddCodeCommand(Action a) {
-            _a = a;
+        public AddCodeCommand(Action action) {
+            _action = action;
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace Dalveno.LightSwitch.Editors {
         public event EventHandler CanExecuteChanged;
 
         public void Execute(object parameter) {
-            _a();
+            _action();
         }
     }
 }

@@ -43,11 +43,11 @@ namespace Dalveno.LightSwitch.Editors {
             // nothing is hooked and the hyperlink keeps its default behaviour.
             var dc = (IBindablePropertyEntry)DataContext;
             if (dc != null) {
-                var contentItem = (IContentItemControlSpecificPropertyValue)dc.Entry.PropertyValue;
+                var propertyValue = (IContentItemControlSpecificPropertyValue)dc.Entry.PropertyValue;
                 IBindablePropertyEntry widgetEntry = null;
                 IBindablePropertyEntry licenseEntry = null;
-                var screenName = contentItem.DesignerViewModel.ToString();
-                var controlName = contentItem.ContentItem.Name;
+                var screenName = propertyValue.DesignerViewModel.ToString();
+                var controlName = propertyValue.ContentItem.Name;
 
                 // unfortunately the editors are composite controls made up of stock controls,
                 // and the propertyvalue editors are not given any reference to composing
@@ -126,7 +126,7 @@ namespace Dalveno.LightSwitch.Editors {
                         // child yet, one is created next to it as the .lsml file name plus ".js".
                         if (item.ProjectItems.Count == 0) {
                             // no js file, create one
-                            var jsFile = item.get_FileNames(0) + jsExtension;
+                            var jsFile = item.FileNames[0] + jsExtension;
                             // An existing file on disk is reused rather than overwritten; only a
                             // new file gets the reference line and the preamble.
                             if (!File.Exists(jsFile)) {
@@ -148,16 +148,16 @@ namespace Dalveno.LightSwitch.Editors {
 
                         projectItem = item;
                     } else {
-                        var lsmlFiles = screensFolderItem.ProjectItems;
-                        var item = lsmlFiles.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + jsScreenExtension, StringComparison.OrdinalIgnoreCase));
+                        var folderItems = screensFolderItem.ProjectItems;
+                        var item = folderItems.Cast<ProjectItem>().FirstOrDefault(i => string.Equals(i.Name, screenName + jsScreenExtension, StringComparison.OrdinalIgnoreCase));
 
                         if (item == null) {
                             // no js file, create one
 
-                            var absoluteScreensPath = Path.GetDirectoryName(project.FullName);
+                            var projectDirectory = Path.GetDirectoryName(project.FullName);
                             // The path is built from the project directory, e.g. project dir +
                             // "UserCode" + "OrdersChart.js".
-                            var jsFile = Path.Combine(absoluteScreensPath, screensFolder, screenName + jsExtension);
+                            var jsFile = Path.Combine(projectDirectory, screensFolder, screenName + jsExtension);
                             if (!File.Exists(jsFile)) {
                                 StreamWriter writer = File.CreateText(jsFile);
                                 writer.WriteLine(CodeTemplates.reference);
@@ -165,18 +165,18 @@ namespace Dalveno.LightSwitch.Editors {
                                 writer.Close();
                             }
 
-                            item = lsmlFiles.AddFromFile(jsFile);
+                            item = folderItems.AddFromFile(jsFile);
                         }
 
                         projectItem = item;
                     }
 
                     // open the file
-                    var window = projectItem.Open("{00000000-0000-0000-0000-000000000000}");
+                    var window = projectItem.Open(EnvDTE.Constants.vsViewKindPrimary);
                     window.Visible = true;
 
                     // use the file's editor control to manipulate the text
-                    var textDocument = (TextDocument)window.get_DocumentData("");
+                    var textDocument = (TextDocument)window.DocumentData[""];
 
                     // if the load function exists already can cause problems
                     // so see it if it's already there and skip adding it if it is.
@@ -194,12 +194,12 @@ namespace Dalveno.LightSwitch.Editors {
                         var snippetTemplate = GetSnippetFormat(widget);
                         // Both the screen name and the control name are passed to the template,
                         // and the blank lines around it keep it apart from the existing code.
-                        var s = "\r\n\r\n" + string.Format(snippetTemplate, screenName, controlName) + "\r\n\r\n";
+                        var snippet = "\r\n\r\n" + string.Format(snippetTemplate, screenName, controlName) + "\r\n\r\n";
                         var point = textDocument.EndPoint.CreateEditPoint();
 
                         // Inserting at the end point with a length of 0 appends without replacing
                         // anything, and the editor autoformats the new text.
-                        point.ReplaceText(0, s, (int)vsEPReplaceTextOptions.vsEPReplaceTextAutoformat);
+                        point.ReplaceText(0, snippet, (int)vsEPReplaceTextOptions.vsEPReplaceTextAutoformat);
                     }
                 });
 
@@ -237,9 +237,9 @@ namespace Dalveno.LightSwitch.Editors {
             doc.Load(projectFilePath);
             // local-name() matches the element whatever its XML namespace is, so MSBuild's default
             // namespace needs no namespace manager.
-            XmlNode title = doc.SelectSingleNode("//*[local-name()='LightSwitchVersion']");
-            if (title != null) {
-                return title.InnerText;
+            XmlNode node = doc.SelectSingleNode("//*[local-name()='LightSwitchVersion']");
+            if (node != null) {
+                return node.InnerText;
             }
             return "";
         }

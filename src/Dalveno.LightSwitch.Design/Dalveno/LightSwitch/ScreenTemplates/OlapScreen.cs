@@ -20,7 +20,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         /// </summary>
         internal const string TemplateId = "Dalveno.LightSwitch:OlapScreen";
 
-        #region IScreenTemplate 2nd pass membersz
+        #region IScreenTemplate members
 
         public void Generate(IScreenTemplateHost host)
         {

@@ -12,12 +12,12 @@ using Dalveno.LightSwitch.Resources;
 namespace Dalveno.LightSwitch.ScreenTemplates
 {
     /// <summary>
-    /// This template can be used to create "Dalveno Grid Screen (Paging)" screens.
+    /// This template can be used to create "Dalveno Grid Screen (Editing)" screens.
     /// </summary>
-    [TemplateAttribute("Dalveno.LightSwitch:PagingGridScreen")]
     [Export(typeof(IScreenTemplateFactory))]
+    [TemplateAttribute("Dalveno.LightSwitch:EditableGridScreen")]
     [TargetPlatform("MobileWeb")]
-    internal class PagingGridScreenFactory : IScreenTemplateFactory
+    internal class EditableGridScreenFactory : IScreenTemplateFactory
     {
         /// <summary>
         /// MEF discovers this factory through the IScreenTemplateFactory export and calls it for
@@ -25,20 +25,20 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         /// </summary>
         IScreenTemplate IScreenTemplateFactory.CreateScreenTemplate()
         {
-            return new PagingGridScreen();
+            return new EditableGridScreen();
         }
     }
 
     /// <summary>
-    /// Provides the implementation for "Dalveno Grid Screen (Paging)" screens.
+    /// Provides the implementation for "Dalveno Grid Screen (Editing)" screens.
     /// </summary>
-    internal class PagingGridScreen : IScreenTemplate, IScreenTemplateMetadata
+    internal class EditableGridScreen : IScreenTemplate, IScreenTemplateMetadata
     {
         /// <summary>
         /// Must match the TemplateAttribute string on the factory, since TemplateName returns this
         /// value.
         /// </summary>
-        internal const string TemplateId = "Dalveno.LightSwitch:PagingGridScreen";
+        internal const string TemplateId = "Dalveno.LightSwitch:EditableGridScreen";
 
         /// <summary>
         /// Called when the template should generate the screen.
@@ -50,7 +50,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         public void Generate(IScreenTemplateHost host)
         {
             // Set the screen type.
-            Common.SetScreenType(host, "Browse");
+            Common.SetScreenType(host, "Edit");
 
             // Proceed only if there is a data source.
             if (host.PrimaryDataSourceProperty != null)
@@ -65,60 +65,63 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                     "List",
                     ContentItemKind.Group);
                 
-                // Add "Previous" button.
-                var pg = new ContentItem
+                // Add "Add new" button.
+                var addNew = new ContentItem
                 {
-                    Attributes = { new DisplayName() { Value = "Previous" } },
+                    Attributes = { new DisplayName() { Value = "Add" } },
                     Kind = ContentItemKind.Command,
-                    Name = "PreviousPage"
+                    Name = "AddNew"
                 };
-                // Bound to the "PreviousPage" screen method added below; the names must stay
+                // The tap handler binds the button to the screen method of the same name,
+                // "AddNew", added just below; the two names must stay equal.
+                var addNewTapHandler = Common.CreateTapHandler(host, "AddNew");
+                // HiddenIfDisabled = False keeps the button visible, greyed out, when the command
+                // cannot run.
+                var addNewVisible = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
+                    "Microsoft.LightSwitch:Boolean",
+                    "False");
+                // "msls-add" is the icon class shown on the command button.
+                var addNewIcon = Common.CreateControlPropertySource(
+                    host,
+                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
+                    "Microsoft.LightSwitch:String",
+                    "msls-add");
+                addNew.PropertySources.Add(addNewTapHandler);
+                addNew.PropertySources.Add(addNewVisible);
+                addNew.PropertySources.Add(addNewIcon);
+                // Commands go onto the list's command bar, not into its content items.
+                list.CommandItems.Add(addNew);
+                // Add method implementation.
+                host.AddScreenMethod("AddNew");
+
+                // Add "Delete selected items" button.
+                var deleteSelected = new ContentItem
+                {
+                    Attributes = { new DisplayName() { Value = "Delete" } },
+                    Kind = ContentItemKind.Command,
+                    Name = "DeleteSelected"
+                };
+                // Bound to the "DeleteSelected" screen method added below; the names must stay
                 // equal.
-                var pgGroup = Common.CreateTapHandler(host, "PreviousPage");
-                // HiddenIfDisabled = False keeps the button visible, greyed out, when there is no
-                // earlier page to go to.
-                var pgVisible = Common.CreateControlPropertySource(
+                var deleteSelectedTapHandler = Common.CreateTapHandler(host, "DeleteSelected");
+                var deleteSelectedVisible = Common.CreateControlPropertySource(
                     host,
                     "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
                     "Microsoft.LightSwitch:Boolean",
                     "False");
-                var pgIcon = Common.CreateControlPropertySource(
+                var deleteSelectedIcon = Common.CreateControlPropertySource(
                     host,
                     "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
                     "Microsoft.LightSwitch:String",
-                    "msls-back");
-                pg.PropertySources.Add(pgGroup);
-                pg.PropertySources.Add(pgVisible);
-                pg.PropertySources.Add(pgIcon);
-                // Previous is added before Next, which sets their order on the command bar.
-                list.CommandItems.Add(pg);
+                    "msls-trash");
+                deleteSelected.PropertySources.Add(deleteSelectedTapHandler);
+                deleteSelected.PropertySources.Add(deleteSelectedVisible);
+                deleteSelected.PropertySources.Add(deleteSelectedIcon);
+                list.CommandItems.Add(deleteSelected);
                 // Add method implementation.
-                host.AddScreenMethod("PreviousPage");
-                // Add "Next" button.
-                var ng = new ContentItem
-                {
-                    Attributes = { new DisplayName() { Value = "Next" } },
-                    Kind = ContentItemKind.Command,
-                    Name = "NextPage"
-                };
-                // Bound to the "NextPage" screen method added below; the names must stay equal.
-                var ngGroup = Common.CreateTapHandler(host, "NextPage");
-                var ngVisible = Common.CreateControlPropertySource(
-                    host,
-                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[HiddenIfDisabled]",
-                    "Microsoft.LightSwitch:Boolean",
-                    "False");
-                var ngIcon = Common.CreateControlPropertySource(
-                    host,
-                    "Microsoft.LightSwitch.MobileWeb:RootCommand/Properties[Icon]",
-                    "Microsoft.LightSwitch:String",
-                    "msls-move");
-                ng.PropertySources.Add(ngGroup);
-                ng.PropertySources.Add(ngVisible);
-                ng.PropertySources.Add(ngIcon);
-                list.CommandItems.Add(ng);
-                // Add method implementation.
-                host.AddScreenMethod("NextPage");
+                host.AddScreenMethod("DeleteSelected");
 
                 // Add the required parameters, if there are any.
                 if (host.PrimaryDataSourceParameterProperties != null)
@@ -138,7 +141,8 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                                 list,
                                 host.MakeUniqueLegalNameForContentItem("DalvenoGrid"),
                                 host.PrimaryDataSourceProperty);
-                // No Widget property is set; the paging script written below drives the grid.
+                // No Widget property is set here, unlike the calendar and gallery; the grid is
+                // driven by the code-behind written below.
                 host.SetContentItemView(gridItem, "Dalveno.LightSwitch:CollectionCustomControl");
                 host.ExpandContentItem(gridItem);                
                 // Resolving fills ChildContentItems; without it First() below has nothing to read
@@ -153,11 +157,12 @@ namespace Dalveno.LightSwitch.ScreenTemplates
                 {
                     // This template takes three slots: {0} screen name, {1} grid control name, {2}
                     // data source property name.
-                    string addCode = CodeTemplates.PagingGridScreen;
+                    string addCode = CodeTemplates.EditableGridScreen;
                     host.AddScreenCodeBehind(Common.GetPreamble());
-                    // The data source name lets the paging methods load pages from the right
-                    // collection.
+                    // The data source name is passed so the script can reach the collection behind
+                    // the grid, e.g. "Customers".
                     host.AddScreenCodeBehind(string.Format(addCode, host.ScreenName, gridItem.Name, host.PrimaryDataSourceProperty.Name));
+                    // The empty entry ends the appended block with a blank line.
                     host.AddScreenCodeBehind(string.Empty);
                 }
             }
@@ -170,7 +175,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         {
             get
             {
-                return "A screen used to display a list of items in a grid that supports paging commands.";
+                return "A screen used to edit a list of items in a grid that supports infinite scrolling.";
             }
         }
 
@@ -181,7 +186,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         {
             get
             {
-                return "Dalveno Grid Screen (Paging)";
+                return "Dalveno Grid Screen (Editing)";
             }
         }
 
@@ -195,7 +200,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
             get
             {
                 return new Uri(
-                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/PagingGridScreenLarge.png",
+                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/EditableGridScreenLarge.png",
                     UriKind.Relative);
             }
         }
@@ -233,9 +238,8 @@ namespace Dalveno.LightSwitch.ScreenTemplates
         {
             get
             {
-                // {0} takes the data source name, so "Customers" yields "BrowseCustomers"; the
-                // scrolling grid uses the same format.
-                return "Browse{0}";
+                // {0} takes the data source name, so "Customers" yields "EditCustomers".
+                return "Edit{0}";
             }
         }
 
@@ -247,7 +251,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates
             get
             {
                 return new Uri(
-                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/PagingGridScreenSmall.png",
+                    "/Dalveno.LightSwitch.Design;component/Resources/ScreenTemplateImages/EditableGridScreenSmall.png",
                     UriKind.Relative);
             }
         }

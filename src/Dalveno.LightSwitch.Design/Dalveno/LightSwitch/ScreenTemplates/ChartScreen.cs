@@ -31,28 +31,28 @@ namespace Dalveno.LightSwitch.ScreenTemplates {
                     }
                 }
 
-                ContentItem tileList = host.AddContentItem(listContainer, host.MakeUniqueLegalNameForContentItem("DalvenoChart"), host.PrimaryDataSourceProperty);
+                ContentItem chartItem = host.AddContentItem(listContainer, host.MakeUniqueLegalNameForContentItem("DalvenoChart"), host.PrimaryDataSourceProperty);
 
                 // The collection is shown with the custom collection control, and its Widget
                 // property starts as a bar chart.
-                host.SetContentItemView(tileList, "Dalveno.LightSwitch:CollectionCustomControl");
-                host.SetControlPropertyValue(tileList, "Dalveno.LightSwitch:CollectionCustomControl", "Widget", "wijbarchart");
+                host.SetContentItemView(chartItem, "Dalveno.LightSwitch:CollectionCustomControl");
+                host.SetControlPropertyValue(chartItem, "Dalveno.LightSwitch:CollectionCustomControl", "Widget", "wijbarchart");
 
-                // Expanding the tileList helps determine the correct DataType and
+                // Expanding the chartItem helps determine the correct DataType and
                 // name the list for this screen based on the query
-                host.ExpandContentItem(tileList);
+                host.ExpandContentItem(chartItem);
                 host.ResolveContentItems();
 
                 // The group is named after the item data type, e.g. a DataType of "Order" gives
                 // "OrderList".
-                listContainer.Name = ((ContentItem)tileList.ChildContentItems.First()).DataType + "List";
+                listContainer.Name = ((ContentItem)chartItem.ChildContentItems.First()).DataType + "List";
 
                 if (host.ScreenCodeBehindLanguage == CodeLanguage.JScript) {
                     string snippetTemplate = CodeTemplates.ChartScreen;
                     host.AddScreenCodeBehind(Common.GetPreamble());
                     // The snippet is formatted with the screen name and the unique chart item
                     // name, so it targets this exact content item.
-                    host.AddScreenCodeBehind(string.Format(snippetTemplate, host.ScreenName, tileList.Name));
+                    host.AddScreenCodeBehind(string.Format(snippetTemplate, host.ScreenName, chartItem.Name));
                     host.AddScreenCodeBehind(string.Empty);
                 }
             }

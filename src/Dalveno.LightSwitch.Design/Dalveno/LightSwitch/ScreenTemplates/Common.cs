@@ -4,6 +4,7 @@ namespace Dalveno.LightSwitch.ScreenTemplates {
     using Microsoft.LightSwitch.Model;
     using Microsoft.LightSwitch.Model.Storage;
     using Dalveno.LightSwitch.Resources;
+    using Dalveno.LightSwitch.Studio;
 
 
     /// <summary>
@@ -15,11 +16,9 @@ namespace Dalveno.LightSwitch.ScreenTemplates {
         /// filled in.
         /// </summary>
         internal static string GetPreamble() {
-            var preamble = CodeTemplates.preamble;
-            // The preamble resource uses a {0} placeholder that receives this fixed version
-            // string, and both the templates and the Edit Code path write it at the top of new
-            // scripts.
-            return string.Format(preamble, "4.0.20192.71");
+            // The preamble resource uses a {0} placeholder that receives the assembly version, and
+            // both the templates and the Edit Code path write it at the top of new scripts.
+            return string.Format(CodeTemplates.preamble, VersionInfo.AssemblyVersion);
         }
 
         /// <summary>
@@ -29,12 +28,12 @@ namespace Dalveno.LightSwitch.ScreenTemplates {
         /// <param name="displayName">The command display name.</param>
         /// <returns>A new command content item.</returns>
         internal static ContentItem CreateCommand(string name, string displayName) {
-            // The name is set through NamedChildItem and the display name is added as an
-            // attribute, so the caller is responsible for making the name unique.
+            // The name is set as given and the display name is added as an attribute, so the
+            // caller is responsible for making the name unique.
             ContentItem newCommand = new ContentItem();
             DisplayName itemDisplayName = new DisplayName { Value = displayName };
-            (newCommand as NamedChildItem).Name = name;
-            (newCommand as ModelItem).Attributes.Add(itemDisplayName);
+            newCommand.Name = name;
+            newCommand.Attributes.Add(itemDisplayName);
             newCommand.Kind = ContentItemKind.Command;
 
             return newCommand;
